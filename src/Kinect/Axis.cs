@@ -1,0 +1,11 @@
+namespace KinectArtillery.Main.Kinect
+{
+    /// <summary>
+    /// Picks the screen coordinate to use.
+    /// </summary>
+    public enum Axis
+    {
+        X,
+        Y
+    }
+}
