@@ -12,6 +12,7 @@ using KinectArtillery.Main.States.Play.Entities.OldUI;
 using System;
 using System.Runtime.Serialization;
 using KinectArtillery.Main.Helper;
+using View = SFML.Graphics.View;
 
 namespace KinectArtillery.Main
 {

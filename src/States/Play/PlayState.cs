@@ -1,5 +1,6 @@
 using KinectArtillery.Main.States.Play.Entities;
 using KinectArtillery.Main.States.Play.Entities.OldUI;
+using KinectTetris;
 using Microsoft.Kinect;
 using SFML.Audio;
 using SFML.Graphics;
@@ -466,9 +467,9 @@ namespace KinectArtillery.Main.States.Play {
 
         /** Sets text parameters for gameover text after all entities have been drawn. */
         private void SetGameOverText() {
-            // "Right Player" has no trailing space, so both results read "... wins!". Any Order
+            // Neither name has a trailing space, so both results read "... Player wins!". Any Order
             // other than 0 counts as the right side.
-            gameOverScoreText.DisplayedString = (winningPlayerPawn.Order == 0 ? "Left Player " : "Right Player") + " wins!";
+            gameOverScoreText.DisplayedString = (winningPlayerPawn.Order == 0 ? "Left Player" : "Right Player") + " wins!";
             gameOverScoreText.Color = winningPlayerPawn.Color;
             FloatRect rect = gameOverScoreText.GetRect();
             // Centred again because the width changed; the vertical position is kept.

@@ -4,9 +4,7 @@ namespace KinectArtillery.Main.States.Play
     using Entities;
     using System;
     using Microsoft.Kinect;
-    using Beltano.Kinect;
     using SFML.Graphics;
-    using Entities.Sensors;
 
     /// <summary>
     /// Input controller that creates two pawns which are always visible and armed, and reports

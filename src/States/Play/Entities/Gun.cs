@@ -45,9 +45,9 @@ namespace KinectArtillery.Main.States.Play.Entities
         {
             set
             {
-                // A negative X scale mirrors the sprite horizontally; LEFT keeps the texture's own
+                // A negative X scale mirrors the sprite horizontally; Left keeps the texture's own
                 // orientation.
-                sprite.Scale = new Vector2f(value==Direction.LEFT ? 1.5f : -1.5f, 1.5f);
+                sprite.Scale = new Vector2f(value==Direction.Left ? 1.5f : -1.5f, 1.5f);
             }
         }
 

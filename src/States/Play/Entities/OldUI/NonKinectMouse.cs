@@ -10,9 +10,6 @@ namespace KinectArtillery.Main.States.Play.Entities.OldUI
     /// </summary>
     public class NonKinectMouse : WrappedMouse
     {
-        public delegate void MouseButtonPressedDelegate(int posX, int posY);
-        public delegate void MouseButtonReleasedDelegate(int posX, int posY);
-        public delegate void MouseMovedDelegate(int posX, int posY);
 
         public event MouseButtonPressedDelegate EventMouseButtonPressed;
         public event MouseButtonReleasedDelegate EventMouseButtonReleased;
