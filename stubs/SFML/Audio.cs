@@ -1,6 +1,7 @@
 // Stand-in for SFML.Net's SFML.Audio namespace (2.1 API): our own thin P/Invoke layer over
 // Debian's CSFML 2.5 (libcsfml-audio), with only the members that Kinect Artillery calls.
 using System;
+using System.Collections.Generic;
 using System.Runtime.InteropServices;
 
 namespace SFML.Audio
@@ -10,6 +11,39 @@ namespace SFML.Audio
         Stopped,
         Paused,
         Playing
+    }
+
+    /// <summary>
+    /// Frees every sound and buffer when the process ends, so that CSFML closes the audio device
+    /// before OpenAL's own clean-up runs: a device left open can crash the process on its way out.
+    /// </summary>
+    internal static class AudioResources
+    {
+        private static readonly List<IntPtr> sounds = new List<IntPtr>();
+        private static readonly List<IntPtr> buffers = new List<IntPtr>();
+
+        static AudioResources()
+        {
+            AppDomain.CurrentDomain.ProcessExit += (sender, e) =>
+            {
+                lock (sounds)
+                {
+                    sounds.ForEach(Sound.sfSound_destroy);
+                    buffers.ForEach(SoundBuffer.sfSoundBuffer_destroy);
+                    sounds.Clear();
+                    buffers.Clear();
+                }
+            };
+        }
+
+        public static IntPtr Add(IntPtr resource, bool sound)
+        {
+            lock (sounds)
+            {
+                (sound ? sounds : buffers).Add(resource);
+            }
+            return resource;
+        }
     }
 
     public class SoundBuffer
@@ -23,7 +57,11 @@ namespace SFML.Audio
             {
                 throw new Exception("Failed to load sound buffer from " + filename);
             }
+            AudioResources.Add(CPointer, false);
         }
+
+        [DllImport("csfml-audio")]
+        internal static extern void sfSoundBuffer_destroy(IntPtr buffer);
 
         [DllImport("csfml-audio")]
         private static extern IntPtr sfSoundBuffer_createFromFile(string filename);
@@ -35,7 +73,7 @@ namespace SFML.Audio
 
         public Sound(SoundBuffer buffer)
         {
-            CPointer = sfSound_create();
+            CPointer = AudioResources.Add(sfSound_create(), true);
             sfSound_setBuffer(CPointer, buffer.CPointer);
         }
 
@@ -71,6 +109,9 @@ namespace SFML.Audio
 
         [DllImport("csfml-audio")]
         private static extern IntPtr sfSound_create();
+
+        [DllImport("csfml-audio")]
+        internal static extern void sfSound_destroy(IntPtr sound);
 
         [DllImport("csfml-audio")]
         private static extern void sfSound_setBuffer(IntPtr sound, IntPtr buffer);
