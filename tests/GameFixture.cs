@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -8,8 +9,10 @@ using KinectArtillery.Main;
 using KinectArtillery.Main.States.Play;
 using Microsoft.Kinect;
 using Xunit;
+using Xunit.Abstractions;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
+[assembly: TestCollectionOrderer("Tests.CloseLast", "Tests")]
 
 namespace Tests
 {
@@ -17,16 +20,23 @@ namespace Tests
     /// The one Game of the test run (SoundManager allows one), started as Program starts it: in
     /// a working folder of its own that holds the data, with a sensor playing a recording of two
     /// people. Once both are tracked the sensor's thread is stopped, and tests send frames
-    /// themselves.
+    /// themselves. The collection "Close" closes it, and runs last.
     /// </summary>
-    public class GameFixture : IDisposable
+    public class GameFixture
     {
+        private static readonly Lazy<GameFixture> instance = new Lazy<GameFixture>(() => new GameFixture());
+
+        public static GameFixture Instance
+        {
+            get { return instance.Value; }
+        }
+
         public string Folder { get; private set; }
         public Game Game { get; private set; }
         public KinectSensor Sensor { get; private set; }
         public bool SensorTrackedBoth { get; private set; }
 
-        public GameFixture()
+        private GameFixture()
         {
             string repository = Path.GetDirectoryName(typeof(GameFixture).Assembly.Location);
             while (!Directory.Exists(Path.Combine(repository, "data")))
@@ -50,14 +60,6 @@ namespace Tests
                 SensorTrackedBoth = Controller.IsPlayerReady(0) && Controller.IsPlayerReady(1);
             }
             Sensor.Stop();
-        }
-
-        public void Dispose()
-        {
-            if (Game.Window.IsOpen())
-            {
-                Game.Close();
-            }
         }
 
         public PlayState State
@@ -109,9 +111,18 @@ namespace Tests
             handler(Sensor, new AllFramesReadyEventArgs(new SkeletonFrame(skeletons), new DepthImageFrame(Sensor.CoordinateMapper, skeletons)));
         }
 
+        /// <summary>
+        /// A field or property of the target's type or its bases, private ones too.
+        /// </summary>
         public static object Get(object target, string name)
         {
-            return Field(target.GetType(), name).GetValue(target);
+            PropertyInfo property = target.GetType().GetProperty(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
+            return property != null ? property.GetValue(target) : Field(target.GetType(), name).GetValue(target);
+        }
+
+        public static object Call(object target, string name, params object[] arguments)
+        {
+            return target.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).Invoke(target, arguments);
         }
 
         public static void Set(object target, string name, object value)
@@ -133,7 +144,11 @@ namespace Tests
         }
     }
 
-    [CollectionDefinition("Game")]
-    public class GameCollection : ICollectionFixture<GameFixture>
-    { }
+    public class CloseLast : ITestCollectionOrderer
+    {
+        public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> testCollections)
+        {
+            return testCollections.OrderBy(collection => collection.DisplayName == "Close");
+        }
+    }
 }

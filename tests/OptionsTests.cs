@@ -6,15 +6,9 @@ using Xunit;
 
 namespace Tests
 {
-    [Collection("Game")]
     public class OptionsTests
     {
-        private readonly GameFixture fixture;
-
-        public OptionsTests(GameFixture fixture)
-        {
-            this.fixture = fixture;
-        }
+        private readonly GameFixture fixture = GameFixture.Instance;
 
         /// <summary>
         /// Job 10: a click on the pause menu's Sound checkbox saves the option at once, and the

@@ -400,6 +400,7 @@ namespace SFML.Graphics
     public class Text : Drawable
     {
         private IntPtr CPointer;
+        private string displayedString;
 
         public Text(string str, Font font, uint characterSize)
         {
@@ -411,11 +412,17 @@ namespace SFML.Graphics
 
         public string DisplayedString
         {
-            set { sfText_setUnicodeString(CPointer, Utf32(value)); }
+            get { return displayedString; }
+            set
+            {
+                displayedString = value;
+                sfText_setUnicodeString(CPointer, Utf32(value));
+            }
         }
 
         public Color Color
         {
+            get { return sfText_getFillColor(CPointer); }
             set { sfText_setFillColor(CPointer, value); }
         }
 
@@ -460,6 +467,9 @@ namespace SFML.Graphics
 
         [DllImport("csfml-graphics")]
         private static extern void sfText_setFillColor(IntPtr text, Color color);
+
+        [DllImport("csfml-graphics")]
+        private static extern Color sfText_getFillColor(IntPtr text);
 
         [DllImport("csfml-graphics")]
         private static extern Vector2f sfText_getPosition(IntPtr text);
