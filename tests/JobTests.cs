@@ -193,7 +193,7 @@ namespace Tests
             Assert.Null(GameFixture.Get(fixture.Game, "nextGameState"));
             Key(state, Keyboard.Key.P);
             Key(state, Keyboard.Key.R);
-            Assert.NotSame(state, GameFixture.Get(fixture.Game, "nextGameState"));
+            Assert.NotNull(GameFixture.Get(fixture.Game, "nextGameState"));
 
             state = fixture.NewMatch();
             state.GameOver(Players[0].PlayerPawn);
