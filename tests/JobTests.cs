@@ -173,16 +173,16 @@ namespace Tests
         public void Job7_TenPointsEndTheMatchWithTheWinnerInItsColour()
         {
             var state = fixture.NewMatch();
-            PlayerPawn right = Players[1].PlayerPawn;
-            right.Points = 9;
+            PlayerPawn left = Players[0].PlayerPawn;
+            left.Points = 9;
 
-            Assert.True(Plays(SoundEvent.GameOver, right.AddScorePoint));
+            Assert.True(Plays(SoundEvent.GameOver, left.AddScorePoint));
             fixture.Frame(0);
 
             Assert.True((bool)GameFixture.Get(state, "ended"));
             var text = (Text)GameFixture.Get(state, "gameOverScoreText");
-            Assert.Equal("Right Player wins!", text.DisplayedString);
-            Assert.Equal(Color.Green, text.Color);
+            Assert.Equal("Left Player wins!", text.DisplayedString);
+            Assert.Equal(Color.Red, text.Color);
         }
 
         [Fact]

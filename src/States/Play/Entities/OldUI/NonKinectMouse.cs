@@ -10,7 +10,6 @@ namespace KinectArtillery.Main.States.Play.Entities.OldUI
     /// </summary>
     public class NonKinectMouse : WrappedMouse
     {
-
         public event MouseButtonPressedDelegate EventMouseButtonPressed;
         public event MouseButtonReleasedDelegate EventMouseButtonReleased;
         public event MouseMovedDelegate EventMouseMoved;
