@@ -50,6 +50,11 @@ namespace Tests
             Assert.Equal(1, found(new[] { Hand(0), Hand(0.3f) }));
             Assert.Equal(0, found(new[] { Hand(0), Hand(0) }));
             Assert.Equal(0, found(new[] { Hand(0, (float)Math.PI / 2), Hand(0.3f, (float)Math.PI / 2) }));
+
+            // An untracked skeleton resets the gestures and leaves no sample behind.
+            Skeleton lost = Hand(0);
+            lost.TrackingState = SkeletonTrackingState.NotTracked;
+            Assert.Equal(0, found(new[] { lost, Hand(0.3f) }));
         }
 
         /// <summary>

@@ -135,9 +135,12 @@ namespace Tests
             var own = new Projectile(state, right, spine, 0);
             var enemy = new Projectile(state, left, spine, 0);
             var blocked = new Projectile(state, left, right.Shield.Point2, 0);
+            // No bone is near the top-left corner.
+            var corner = new Projectile(state, left, new Vector2f(10, 10), 0);
             state.Entities.Add(own);
             state.Entities.Add(enemy);
             state.Entities.Add(blocked);
+            state.Entities.Add(corner);
             Assert.True(Plays(SoundEvent.PlayerHit, () => fixture.Send(Frames.Body(1, -0.9f), rightPerson)));
 
             Assert.Equal(9, right.Health);
@@ -146,6 +149,7 @@ namespace Tests
             Assert.Contains(own, entities);
             Assert.DoesNotContain(enemy, entities);
             Assert.DoesNotContain(blocked, entities);
+            Assert.Contains(corner, entities);
         }
 
         [Fact]

@@ -40,11 +40,11 @@ namespace KinectArtillery.Main.Kinect
             
             previousDateTime = now;
             
-            // Gestures are still updated with the untracked data right after the reset, which lets
-            // them start again in the same frame.
+            // Untracked data resets the gestures and is not fed to them.
             if (data.TrackingState != SkeletonTrackingState.Tracked)
             {
                 ResetGestures();
+                return;
             }
 
             // Update each gesture and check if it's completed.

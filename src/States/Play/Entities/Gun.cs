@@ -75,8 +75,8 @@ namespace KinectArtillery.Main.States.Play.Entities
             if (timeSinceLastShot > 1.2f)
             {
                 SoundManager.Instance.PlaySound(SoundEvent.Shoot);
-                // Adding a projectile to Entities while that list is being iterated throws in
-                // List.ForEach, so Update must not run from inside such a loop.
+                // Entities.Update iterates the list, so EntityList queues the projectile until the
+                // next walk.
                 playState.Entities.Add(new Projectile(playState, playerPawn, this.Position, this.AngleRadians));
                 timeSinceLastShot = 0;
             }

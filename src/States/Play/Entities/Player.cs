@@ -225,7 +225,7 @@ namespace KinectArtillery.Main.States.Play.Entities
             PlayerPawn.previousSkeletonLines = PlayerPawn.currentSkeletonLines;
             PlayerPawn.currentSkeletonLines = oldList;
 
-            // These calls write 3+2+2+4+4 = 15 bones, which must not exceed the 19 lines
+            // These calls write 3+2+2+4+4 = 15 bones, which must not exceed the 15 lines
             // PlayerPawn allocates.
             int pawnBonesIndex = 0;
             

@@ -42,9 +42,9 @@ namespace KinectArtillery.Main.States.Play.Entities
             previousSkeletonLines = new List<Line>();
             currentSkeletonLines = new List<Line>();
 
-            // Room for 19 bones; Player fills only the first 15, and the others stay zero-length
-            // lines at the origin.
-            int j = 19;
+            // One line for each of the 15 bones that Player fills; a line left at the origin would
+            // catch shots near the top-left corner.
+            int j = 15;
          for (int i = 0; i < j; i++)
             {
                 previousSkeletonLines.Add(new Line());
@@ -59,8 +59,8 @@ namespace KinectArtillery.Main.States.Play.Entities
         {
             Shield.UpdateCollisionPolygon();
 
-            // A projectile is removed from Entities inside ForEach; List.ForEach throws
-            // InvalidOperationException when the list changes during the walk.
+            // A projectile removed from Entities inside ForEach stays until the next walk, since
+            // EntityList defers the removal.
             playState.Entities.ForEach(e => {
                 // A player's own shots never hit them.
                 if (e is Projectile projectile && projectile.ShotByPlayer != this)

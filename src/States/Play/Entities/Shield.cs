@@ -48,7 +48,7 @@ namespace KinectArtillery.Main.States.Play.Entities
             set
             {
                 angle = value;
-                sprite.Rotation = value;
+                sprite.Rotation = (float)(180 * value / Math.PI);
             }
         }
 
@@ -85,8 +85,7 @@ namespace KinectArtillery.Main.States.Play.Entities
             prevP1 = p1;
             prevP2 = p2;
 
-            // Angle is used in radians here, while the sprite rotation setter treats it as
-            // degrees.
+            // Angle is in radians; its setter turns it into degrees for the sprite.
             Vector2f diff = new Vector2f((float)Math.Cos(angle) * length / 2, (float)Math.Sin(angle) * length / 2);
             p1 = sprite.Position - diff;
             p2 = sprite.Position + diff;

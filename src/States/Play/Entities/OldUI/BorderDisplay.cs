@@ -80,7 +80,7 @@ namespace KinectArtillery.Main.States.Play.Entities.OldUI
             int curPosY = posY;
 
             // 56 = 2*28 (2 altern. border pieces)
-            int middleWidth = Width - 2 * 28 - 1;
+            int middleWidth = Width - 2 * 28;
             // One left and one right strip is drawn per pixel row, so the side loop runs once for
             // each pixel of height between the corners.
             int middleHeight = Height - 2 * 28;

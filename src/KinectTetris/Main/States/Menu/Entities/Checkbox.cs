@@ -50,7 +50,7 @@ namespace KinectTetris.Main.States.Menu.Entities
         
 
         /// <summary>
-        /// Tests against the raw draw position without the label offset. Bounds are exclusive, so
+        /// Tests against the box with the label offset that DrawAt uses. Bounds are exclusive, so
         /// the edge pixels do not count as a hit.
         /// </summary>
         public override bool OnMousePressed(int posX, int posY)
@@ -58,9 +58,11 @@ namespace KinectTetris.Main.States.Menu.Entities
             // check if this class is visible/active
             if (!isVisible)
                 return false;
+            int calcPosX = textEntity == null ? this.posX : (int)(checkboxRight ? this.posX + textEntity.Text.GetRect().Width : this.posX - sprite.ScaledWidth() - DISTANCE_CHECKBOX_LEFT);
+            int calcPosY = textEntity != null ? (int)(this.posY - textEntity.Text.GetRect().Height / 2) : this.posY;
             
             // check if the mouse has been pressed on the checkbox
-            if (posX > this.posX && posX < (this.posX + sprite.ScaledWidth())  && posY > this.posY && posY < (this.posY + sprite.ScaledHeight()))
+            if (posX > calcPosX && posX < (calcPosX + sprite.ScaledWidth())  && posY > calcPosY && posY < (calcPosY + sprite.ScaledHeight()))
                 return true;
             else
                 return false;
