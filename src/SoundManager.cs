@@ -50,7 +50,7 @@ namespace KinectArtillery.Main
             soundFiles[SoundEvent.CollectibleSpawn] = "collectible_spawn" + ext;
 
             // Music
-            var buffer = new SoundBuffer(Path.Combine(Constants.FOLDER_MUSIC, "Kevin MacLeod - Failing Defense.ogg"));
+            var buffer = new SoundBuffer(Path.Combine(Constants.FOLDER_MUSIC, Constants.ASSET_MUSIC));
             // The music buffer is loaded here and not in PreloadSounds, so MusicStart works even
             // if PreloadSounds was never called.
             music = new Sound(buffer);
@@ -143,7 +143,7 @@ namespace KinectArtillery.Main
         {
             // Muting sets the volume to 0 rather than stopping, so the track keeps its position
             // and looping state.
-            music.Volume = game.Options.MusicActive ? 20 : 0;
+            music.Volume = game.Options.MusicActive ? Constants.MUSIC_VOLUME : 0;
         }
     }
 }

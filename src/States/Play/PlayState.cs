@@ -72,7 +72,7 @@ namespace KinectArtillery.Main.States.Play {
             this.config = config;
             EntitiesBackground = new EntityList<Entity>();
             Entities = new EntityList<Entity>();
-            standardFont = Game.LoadFont("LinBiolinum_aS.ttf");
+            standardFont = Game.LoadFont(Constants.STANDARD_FONT);
         }
 
         public override void SetUpKinect(KinectSensor kinect) {
@@ -89,7 +89,7 @@ namespace KinectArtillery.Main.States.Play {
 
         /** Load resources and initialize entities. */
         public override void SetUp() {
-            Entity backgroundDisplay = new BackgroundDisplay(Game, Game.LoadTexture("team_tetris_bg_pattern.png"));
+            Entity backgroundDisplay = new BackgroundDisplay(Game, Game.LoadTexture(Constants.ASSET_BG_PATTERN));
             EntitiesBackground.Add(backgroundDisplay);
 
             paused = false;
@@ -130,20 +130,20 @@ namespace KinectArtillery.Main.States.Play {
         /** Create ingame menues. */
         private void CreateIngameMenues() {
             // Pause and waitingForPlayer and gameOver overlay
-            overlay = new BackgroundDisplay(Game, Game.LoadTexture("pause_overlay.png"));
+            overlay = new BackgroundDisplay(Game, Game.LoadTexture(Constants.ASSET_OVERLAY));
 
             FloatRect rect;
             ButtonWithDelegate button;
             Text text;
 
-            var buttonNormal = Game.LoadTexture("button_a_normal.png");
-            var buttonDown = Game.LoadTexture("button_a_down.png");
-            var buttonHover = Game.LoadTexture("button_a_hover.png");
-            var buttonOtherType = Game.LoadTexture("button_c_normal.png");
-            var buttonOtherTypeDown = Game.LoadTexture("button_c_down.png");
-            var buttonOtherTypeHover = Game.LoadTexture("button_c_hover.png");
-            var windowImage = Game.LoadTexture("team_tetris_bg_pattern_pause.png");
-            var restartPose = Game.LoadTexture("restart_pose.png");
+            var buttonNormal = Game.LoadTexture(Constants.ASSET_BUTTON_A_NORMAL);
+            var buttonDown = Game.LoadTexture(Constants.ASSET_BUTTON_A_DOWN);
+            var buttonHover = Game.LoadTexture(Constants.ASSET_BUTTON_A_HOVER);
+            var buttonOtherType = Game.LoadTexture(Constants.ASSET_BUTTON_C_NORMAL);
+            var buttonOtherTypeDown = Game.LoadTexture(Constants.ASSET_BUTTON_C_DOWN);
+            var buttonOtherTypeHover = Game.LoadTexture(Constants.ASSET_BUTTON_C_HOVER);
+            var windowImage = Game.LoadTexture(Constants.ASSET_WINDOW_PATTERN);
+            var restartPose = Game.LoadTexture(Constants.ASSET_RESTART_POSE);
             // Construct ingame menu
             pauseMenuEntities = new EntityList<Entity>();
             waitingForPlayerMenuEntities = new EntityList<Entity>();
@@ -159,93 +159,93 @@ namespace KinectArtillery.Main.States.Play {
             int currentMenuHeight = 210;
             // Centres a 340x420 window on the 1024x768 screen: x = 512-170-9 = 333, y = 384-210-9
             // = 165. The extra 9 pixels seem to make up for the window border.
-            pauseMenuEntities.Add(new WindowDisplay(Game, 1024 / 2 - windowWidth / 2 - 8 - 1, 768 / 2 - windowHeight / 2 - 8 - 1, windowWidth, windowHeight, windowImage));
-            text = new Text(Locale.Get("PAUSED"), standardFont, 32);
+            pauseMenuEntities.Add(new WindowDisplay(Game, (int) Constants.TARGET_WIDTH / 2 - windowWidth / 2 - 8 - 1, (int) Constants.TARGET_HEIGHT / 2 - windowHeight / 2 - 8 - 1, windowWidth, windowHeight, windowImage));
+            text = new Text(Locale.Get("PAUSED"), standardFont, Constants.STANDARD_FONT_BIG);
             rect = text.GetRect();
-            text.Position = new Vector2f((int) (1024 / 2 - rect.Width / 2), currentMenuHeight);
+            text.Position = new Vector2f((int) (Constants.TARGET_WIDTH / 2 - rect.Width / 2), currentMenuHeight);
             // Each row moves the cursor down by its height plus 3, and a section adds 20 more.
             currentMenuHeight += (int) (rect.Height + 3) + 20;
             pauseMenuEntities.Add(new TextEntity(Game, text));
             button = new ButtonWithDelegate(Game, buttonNormal, buttonDown, buttonHover, Locale.Get("INGAME_MENU_CONTINUE"), true, Resume);
             // Centred horizontally, e.g. a 200 px wide image gets posX = 512 - 100 = 412.
-            button.posX = (int) (1024 / 2 - button.imageNormal.Width() / 2);
+            button.posX = (int) (Constants.TARGET_WIDTH / 2 - button.imageNormal.Width() / 2);
             button.posY = currentMenuHeight;
             currentMenuHeight += (int) (button.imageNormal.Height() + 3);
             pauseMenuEntities.Add(button);
             button = new ButtonWithDelegate(Game, buttonOtherType, buttonOtherTypeDown, buttonOtherTypeHover, Locale.Get("INGAME_MENU_RESTART"), true, Restart);
-            button.posX = (int) (1024 / 2 - button.imageNormal.Width() / 2);
+            button.posX = (int) (Constants.TARGET_WIDTH / 2 - button.imageNormal.Width() / 2);
             button.posY = currentMenuHeight;
             currentMenuHeight += (int) (button.imageNormal.Height() + 3);
             pauseMenuEntities.Add(button);
 
             button = new ButtonWithDelegate(this.Game, buttonOtherType, buttonOtherTypeDown, buttonOtherTypeHover, Locale.Get("INGAME_MENU_BACK_TO_MENU"), true, Exit);
-            button.posX = (int) (1024 / 2 - button.imageNormal.Width() / 2);
+            button.posX = (int) (Constants.TARGET_WIDTH / 2 - button.imageNormal.Width() / 2);
             button.posY = currentMenuHeight;
             currentMenuHeight += (int) (button.imageNormal.Height() + 3) + 20;
             pauseMenuEntities.Add(button);
 
             // Audio settings
-            CheckboxSound checkboxSound = new CheckboxSound(this.Game, Game.LoadTexture("checkbox_box_normal.png"), Game.LoadTexture("checkbox_mark_normal.png"), Game.LoadTexture("checkbox_box_hover.png"), Game.LoadTexture("checkbox_mark_hover.png"));
-            checkboxSound.posX = (int) (1024 / 2 - checkboxSound.imageNormal.Width() / 2);
+            CheckboxSound checkboxSound = new CheckboxSound(this.Game, Game.LoadTexture(Constants.ASSET_CHECKBOX_NORMAL), Game.LoadTexture(Constants.ASSET_CHECKBOX_MARKED), Game.LoadTexture(Constants.ASSET_CHECKBOX_NORMAL_HOVER), Game.LoadTexture(Constants.ASSET_CHECKBOX_MARKED_HOVER));
+            checkboxSound.posX = (int) (Constants.TARGET_WIDTH / 2 - checkboxSound.imageNormal.Width() / 2);
             checkboxSound.posY = currentMenuHeight;
             currentMenuHeight += (int) (checkboxSound.imageNormal.Height() + 3);
             pauseMenuEntities.Add(checkboxSound);
 
-            var checkboxMusic = new CheckboxMusic(this.Game, Game.LoadTexture("checkbox_box_normal.png"), Game.LoadTexture("checkbox_mark_normal.png"), Game.LoadTexture("checkbox_box_hover.png"), Game.LoadTexture("checkbox_mark_hover.png"));
-            checkboxMusic.posX = (int) (1024 / 2 - checkboxMusic.imageNormal.Width() / 2);
+            var checkboxMusic = new CheckboxMusic(this.Game, Game.LoadTexture(Constants.ASSET_CHECKBOX_NORMAL), Game.LoadTexture(Constants.ASSET_CHECKBOX_MARKED), Game.LoadTexture(Constants.ASSET_CHECKBOX_NORMAL_HOVER), Game.LoadTexture(Constants.ASSET_CHECKBOX_MARKED_HOVER));
+            checkboxMusic.posX = (int) (Constants.TARGET_WIDTH / 2 - checkboxMusic.imageNormal.Width() / 2);
             checkboxMusic.posY = currentMenuHeight;
             // This is the last row, so the height counter is not advanced.
             pauseMenuEntities.Add(checkboxMusic);
 
             // Construct waitingForPlayer menu
             windowHeight = 70;
-            waitingForPlayerMenuEntities.Add(new WindowDisplay(this.Game, 1024 / 2 - windowWidth / 2 - 8 - 1, 768 / 2 - windowHeight / 2 - 8 - 1, windowWidth, windowHeight, windowImage));
-            text = new Text(Locale.Get("WAITING_FOR_A_PLAYER"), standardFont, 32);
+            waitingForPlayerMenuEntities.Add(new WindowDisplay(this.Game, (int) Constants.TARGET_WIDTH / 2 - windowWidth / 2 - 8 - 1, (int) Constants.TARGET_HEIGHT / 2 - windowHeight / 2 - 8 - 1, windowWidth, windowHeight, windowImage));
+            text = new Text(Locale.Get("WAITING_FOR_A_PLAYER"), standardFont, Constants.STANDARD_FONT_BIG);
             rect = text.GetRect();
             // Dividing by 1.3 lifts the text slightly above the screen's centre line so it sits
             // inside the 70 px window.
-            text.Position = new Vector2f((int) (1024 / 2 - rect.Width / 2), (int) (768 / 2 - rect.Height / 1.3f));
+            text.Position = new Vector2f((int) (Constants.TARGET_WIDTH / 2 - rect.Width / 2), (int) (Constants.TARGET_HEIGHT / 2 - rect.Height / 1.3f));
             waitingForPlayerMenuEntities.Add(new TextEntity(Game, text));
 
             // Construct game over menu
             currentMenuHeight = 220;
             windowHeight = 370;
-            gameOverMenuEntities.Add(new WindowDisplay(Game, 1024 / 2 - windowWidth / 2 - 8 - 1, 768 / 2 - windowHeight / 2 - 8 - 1, windowWidth, windowHeight, windowImage));
-            text = new Text(Locale.Get("GAME_OVER"), standardFont, 32);
+            gameOverMenuEntities.Add(new WindowDisplay(Game, (int) Constants.TARGET_WIDTH / 2 - windowWidth / 2 - 8 - 1, (int) Constants.TARGET_HEIGHT / 2 - windowHeight / 2 - 8 - 1, windowWidth, windowHeight, windowImage));
+            text = new Text(Locale.Get("GAME_OVER"), standardFont, Constants.STANDARD_FONT_BIG);
             rect = text.GetRect();
-            text.Position = new Vector2f((int) (1024 / 2 - rect.Width / 2), currentMenuHeight);
+            text.Position = new Vector2f((int) (Constants.TARGET_WIDTH / 2 - rect.Width / 2), currentMenuHeight);
             currentMenuHeight += (int) (rect.Height + 3) + 20;
             gameOverMenuEntities.Add(new TextEntity(Game, text));
 
             // This is placeholder text used only for the first layout. SetGameOverText replaces it
             // and centres it again once a winner is known.
-            gameOverScoreText = new Text("Left Player wins!", standardFont, 32);
+            gameOverScoreText = new Text("Left Player wins!", standardFont, Constants.STANDARD_FONT_BIG);
             rect = gameOverScoreText.GetRect();
-            gameOverScoreText.Position = new Vector2f((int) (1024 / 2 - rect.Width / 2), currentMenuHeight);
+            gameOverScoreText.Position = new Vector2f((int) (Constants.TARGET_WIDTH / 2 - rect.Width / 2), currentMenuHeight);
             currentMenuHeight += (int) (rect.Height + 3) + 20;
             gameOverMenuEntities.Add(new TextEntity(Game, gameOverScoreText));
 
             button = new ButtonWithDelegate(Game, buttonOtherType, buttonOtherTypeDown, buttonOtherTypeHover, Locale.Get("INGAME_MENU_RESTART"), true, Restart);
-            button.posX = (int) (1024 / 2 - button.imageNormal.Width() / 2);
+            button.posX = (int) (Constants.TARGET_WIDTH / 2 - button.imageNormal.Width() / 2);
             button.posY = currentMenuHeight;
             currentMenuHeight += (int) (button.imageNormal.Height() + 3);
             gameOverMenuEntities.Add(button);
 
             var sprite = new Sprite(restartPose);
             var spriteRect = sprite.GetLocalBounds();
-            sprite.Position = new Vector2f((int) (1024 / 2 - spriteRect.Width / 2), currentMenuHeight);
+            sprite.Position = new Vector2f((int) (Constants.TARGET_WIDTH / 2 - spriteRect.Width / 2), currentMenuHeight);
             currentMenuHeight += (int) (spriteRect.Height + 3) + 20;
             gameOverMenuEntities.Add(new DrawableEntity(this, sprite));
 
             // Pause button
-            var normal = Game.LoadTexture("button_pause_normal.png");
-            var down = Game.LoadTexture("button_pause_down.png");
-            var hover = Game.LoadTexture("button_pause_hover.png");
+            var normal = Game.LoadTexture(Constants.ASSET_BUTTON_PAUSE_NORMAL);
+            var down = Game.LoadTexture(Constants.ASSET_BUTTON_PAUSE_DOWN);
+            var hover = Game.LoadTexture(Constants.ASSET_BUTTON_PAUSE_HOVER);
             // This button belongs to no menu list. The mouse handlers feed it directly, and only
             // while the game is neither ended nor paused.
             pauseButton = new ButtonWithDelegate(Game, normal, down, hover, "", true, Pause);
-            pauseButton.posX = (int) (1024 - pauseButton.imageNormal.Width() - 5);
-            pauseButton.posY = (int) (768 - pauseButton.imageNormal.Height() - 5);
+            pauseButton.posX = (int) (Constants.TARGET_WIDTH - pauseButton.imageNormal.Width() - 5);
+            pauseButton.posY = (int) (Constants.TARGET_HEIGHT - pauseButton.imageNormal.Height() - 5);
 
             // The cursor is hidden during play. Pause and GameOver show it, and Resume hides it
             // again.
@@ -285,8 +285,8 @@ namespace KinectArtillery.Main.States.Play {
         /// </summary>
         private void SpawnPowerUps(float elapsedTime) {
             timeSinceLastPowerUpSpawn += elapsedTime;
-            if (timeSinceLastPowerUpSpawn >= 1.75f) {
-                Entities.Add(new Collectible(this, new Vector2f(307 + Random.Next(409), -64)));
+            if (timeSinceLastPowerUpSpawn >= Constants.COLLECTIBLE_SPAWN_DELAY) {
+                Entities.Add(new Collectible(this, new Vector2f(Constants.POWER_UP_MIN_X_POSITION + Random.Next(Constants.POWER_UP_MAX_X_POSITION - Constants.POWER_UP_MIN_X_POSITION), -64)));
                 // Resets to zero instead of subtracting, so the leftover time past 1.75 s is lost.
                 // Long frames never cause two spawns at once.
                 timeSinceLastPowerUpSpawn = 0;
@@ -473,7 +473,7 @@ namespace KinectArtillery.Main.States.Play {
             gameOverScoreText.Color = winningPlayerPawn.Color;
             FloatRect rect = gameOverScoreText.GetRect();
             // Centred again because the width changed; the vertical position is kept.
-            gameOverScoreText.Position = new Vector2f((int) (1024 / 2 - rect.Width / 2), gameOverScoreText.Position.Y);
+            gameOverScoreText.Position = new Vector2f((int) (Constants.TARGET_WIDTH / 2 - rect.Width / 2), gameOverScoreText.Position.Y);
             gameOverTextSet = true;
         }
     }

@@ -47,7 +47,7 @@ namespace KinectArtillery.Main.States.Play.Entities
             {
                 // A negative X scale mirrors the sprite horizontally; Left keeps the texture's own
                 // orientation.
-                sprite.Scale = new Vector2f(value==Direction.Left ? 1.5f : -1.5f, 1.5f);
+                sprite.Scale = new Vector2f(value==Direction.Left ? Constants.ASSET_GUN_SCALE : -Constants.ASSET_GUN_SCALE, Constants.ASSET_GUN_SCALE);
             }
         }
 
@@ -61,7 +61,7 @@ namespace KinectArtillery.Main.States.Play.Entities
             // The origin is the pivot for rotation and mirroring, 60 pixels in from the texture's
             // left edge.
             sprite.Origin = new Vector2f(60, sprite.Texture.Size.Y/2+4);
-            sprite.Scale = new Vector2f(1.5f, 1.5f);
+            sprite.Scale = new Vector2f(Constants.ASSET_GUN_SCALE, Constants.ASSET_GUN_SCALE);
         }
 
         float timeSinceLastShot = 0;
@@ -72,7 +72,7 @@ namespace KinectArtillery.Main.States.Play.Entities
 
             // Fires once the time strictly exceeds 1.2 seconds. Resetting to 0 drops the
             // overshoot, so the shot interval runs slightly over 1.2 seconds on average.
-            if (timeSinceLastShot > 1.2f)
+            if (timeSinceLastShot > Constants.SHOT_DELAY)
             {
                 SoundManager.Instance.PlaySound(SoundEvent.Shoot);
                 // Entities.Update iterates the list, so EntityList queues the projectile until the

@@ -128,7 +128,7 @@ namespace KinectArtillery.Main.States.Play.Entities
             // measured from the image's left edge, because Health is the widest string.
             if (Order == 1)
             {
-                borderHorizontal = (int)(1024 - textHealth.GetLocalBounds().Width - borderHorizontal - imagePosition.X);
+                borderHorizontal = (int)(Constants.TARGET_WIDTH - textHealth.GetLocalBounds().Width - borderHorizontal - imagePosition.X);
             }
             textPoints.Position = imagePosition + new Vector2f(borderHorizontal, -borderVertical * 2);
             textHealth.Position = imagePosition + new Vector2f(borderHorizontal, -borderVertical);
@@ -164,8 +164,8 @@ namespace KinectArtillery.Main.States.Play.Entities
             // arguments throws.
             for (int i = 0; i < 2; i++)
             {
-                HandPositions[i].X = newHandPositions[i].X * 1024;
-                HandPositions[i].Y = newHandPositions[i].Y * 768;
+                HandPositions[i].X = newHandPositions[i].X * Constants.TARGET_WIDTH;
+                HandPositions[i].Y = newHandPositions[i].Y * Constants.TARGET_HEIGHT;
             }
         }
 
@@ -200,11 +200,11 @@ namespace KinectArtillery.Main.States.Play.Entities
          {
             // Player 0 sits in the bottom-left corner and player 1 in the bottom-right, both flush
             // with the 768-pixel bottom edge.
-            imagePosition = new Vector2f(0, 768 - playerDepthImage.Height);
+            imagePosition = new Vector2f(0, Constants.TARGET_HEIGHT - playerDepthImage.Height);
          }
          else
          {
-            imagePosition = new Vector2f(1024 - playerDepthImage.Width, 768 - playerDepthImage.Height);
+            imagePosition = new Vector2f(Constants.TARGET_WIDTH - playerDepthImage.Width, Constants.TARGET_HEIGHT - playerDepthImage.Height);
          }
          Vector2f jointPosition;
          foreach (JointType jointType in TRACKED_JOINTS)

@@ -51,7 +51,7 @@ namespace KinectArtillery.Main.States.Play.Entities
                 currentSkeletonLines.Add(new Line());
             }
 
-            Health = 10;
+            Health = Constants.PLAYER_START_HEALTH;
             Points = 0;
         }
 
@@ -174,7 +174,7 @@ namespace KinectArtillery.Main.States.Play.Entities
             {
                 playState.GameOver(OtherPawn);
             }
-            else if (Points >= 10)
+            else if (Points >= Constants.PLAYER_WIN_SCORE)
             {
                 playState.GameOver(this);
             }

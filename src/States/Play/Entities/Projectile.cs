@@ -9,7 +9,7 @@ namespace KinectArtillery.Main.States.Play.Entities
     /// </summary>
     class Projectile : CollidableEntity
     {
-        public const float radius = 26;
+        public const float radius = Constants.PROJECTILE_RADIUS;
 
         public PlayerPawn PlayerPawn;
 
@@ -29,9 +29,9 @@ namespace KinectArtillery.Main.States.Play.Entities
             this.startPosition = startPosition;
             this.angleRadians = angleRadians;
 
-            Drawable = sprite = new Sprite(playState.Game.LoadTexture("bullet04.png"));
+            Drawable = sprite = new Sprite(playState.Game.LoadTexture(Constants.ASSET_PROJECTILE));
             sprite.Origin = new Vector2f(sprite.Texture.Size.X / 2, sprite.Texture.Size.Y / 2);
-            sprite.Scale = new Vector2f(1.5f, 1.5f);
+            sprite.Scale = new Vector2f(Constants.ASSET_PROJECTILE_SCALE, Constants.ASSET_PROJECTILE_SCALE);
             sprite.Position = startPosition;
             sprite.Color = playerPawn.Color;
         }
@@ -41,16 +41,16 @@ namespace KinectArtillery.Main.States.Play.Entities
             time += elapsedTime;
             // Launch speed 500 px/s; 130*t^2 equals a downward gravity of 260 px/s^2, since screen
             // Y grows downward.
-            position.X = (float)(startPosition.X + 500 * Math.Cos(angleRadians) * time);
+            position.X = (float)(startPosition.X + Constants.PROJECTILE_SPEED * Math.Cos(angleRadians) * time);
             // Example: at angle 0 and t = 1 s, the shot has moved 500 px across and fallen 130 px.
-            position.Y = (float)(startPosition.Y + 500 * Math.Sin(angleRadians) * time + 130 * time*time);
+            position.Y = (float)(startPosition.Y + Constants.PROJECTILE_SPEED * Math.Sin(angleRadians) * time + Constants.GRAVITY / 2 * time*time);
             sprite.Position = position;
 
             CheckCollisions();
 
             // Shots are only removed after falling below the 768-pixel bottom edge; going off the
             // sides does not remove them.
-            if(position.Y > 768)
+            if(position.Y > Constants.TARGET_HEIGHT)
             {
                 // delete
                 playState.Entities.Remove(this);

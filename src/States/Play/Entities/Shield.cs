@@ -11,7 +11,7 @@ namespace KinectArtillery.Main.States.Play.Entities
     public class Shield : CollidableEntity
     {
         private const float radius = 10;
-        private const float length = 100;
+        private const float length = Constants.SHIELD_LENGTH;
 
         private PlayerPawn playerPawn;
 
@@ -57,7 +57,7 @@ namespace KinectArtillery.Main.States.Play.Entities
             set
             {
                 // A negative X scale flips the sprite for a player facing left.
-                sprite.Scale = new Vector2f(value == Direction.Right ? 0.5f : -0.5f, 0.5f);
+                sprite.Scale = new Vector2f(value == Direction.Right ? Constants.ASSET_SHIELD_SCALE : -Constants.ASSET_SHIELD_SCALE, Constants.ASSET_SHIELD_SCALE);
             }
         }
 
@@ -65,9 +65,9 @@ namespace KinectArtillery.Main.States.Play.Entities
         {
             this.playerPawn = playerPawn;
 
-            Drawable = sprite = new Sprite(playState.Game.LoadTexture("weapon02.png"));
+            Drawable = sprite = new Sprite(playState.Game.LoadTexture(Constants.ASSET_SHIELD));
             sprite.Origin = new Vector2f(sprite.Texture.Size.X / 2, sprite.Texture.Size.Y / 2);
-            sprite.Scale = new Vector2f(0.5f, 0.5f);
+            sprite.Scale = new Vector2f(Constants.ASSET_SHIELD_SCALE, Constants.ASSET_SHIELD_SCALE);
             sprite.Rotation = angle;
 
             debugShape = new ConvexShape(4);

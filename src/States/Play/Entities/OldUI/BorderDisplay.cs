@@ -27,33 +27,33 @@ namespace KinectArtillery.Main.States.Play.Entities.OldUI
         {
             // The frame overlaps the content by 18 pixels on each side. For example, a 100-wide
             // inner area gives 100 + 56 - 36 = 120.
-            Width = innerWidth + 2 * 28 - 36;
-            Height = innerHeight + 2 * 28 - 36;
-            if (Width < (2 * 28)) Width = 2 * 28;
+            Width = innerWidth + 2 * Constants.BORDER_SIZE + 2 * Constants.BORDER_INNER_OFFSET;
+            Height = innerHeight + 2 * Constants.BORDER_SIZE + 2 * Constants.BORDER_INNER_OFFSET;
+            if (Width < (2 * Constants.BORDER_SIZE)) Width = 2 * Constants.BORDER_SIZE;
             // Clamping to 56 ensures the two 28-pixel corners always fit. Below that, the middle
             // loops would get negative counts.
-            if (Height < (2 * 28)) Height = 2 * 28; // we need to be able draw the corners atleast
+            if (Height < (2 * Constants.BORDER_SIZE)) Height = 2 * Constants.BORDER_SIZE; // we need to be able draw the corners atleast
             ContentPosX = calcContentPosX(posX);
             ContentPosY = calcContentPosY(posY);
 
             topLeft = new Sprite(graphic);
-            topLeft.TextureRect = new IntRect(0, 0, 28, 28);
+            topLeft.TextureRect = new IntRect(0, 0, Constants.BORDER_SIZE, Constants.BORDER_SIZE);
             top = new Sprite(graphic);
-            top.TextureRect = new IntRect(28 + 1, 0, 1, 28);
+            top.TextureRect = new IntRect(Constants.BORDER_SIZE + 1, 0, 1, Constants.BORDER_SIZE);
             topRight = new Sprite(graphic);
-            topRight.TextureRect = new IntRect(28 + 2, 0, 28, 28);
+            topRight.TextureRect = new IntRect(Constants.BORDER_SIZE + 2, 0, Constants.BORDER_SIZE, Constants.BORDER_SIZE);
 
             left = new Sprite(graphic);
-            left.TextureRect = new IntRect(0, 28 + 1, 28, 1);
+            left.TextureRect = new IntRect(0, Constants.BORDER_SIZE + 1, Constants.BORDER_SIZE, 1);
             right = new Sprite(graphic);
-            right.TextureRect = new IntRect(28 + 2, 28 + 1, 28, 1);
+            right.TextureRect = new IntRect(Constants.BORDER_SIZE + 2, Constants.BORDER_SIZE + 1, Constants.BORDER_SIZE, 1);
 
             bottomLeft = new Sprite(graphic);
-            bottomLeft.TextureRect = new IntRect(0, 28 + 2, 28, 28);
+            bottomLeft.TextureRect = new IntRect(0, Constants.BORDER_SIZE + 2, Constants.BORDER_SIZE, Constants.BORDER_SIZE);
             bottom = new Sprite(graphic);
-            bottom.TextureRect = new IntRect(28 + 1, 28 + 2, 1, 28);
+            bottom.TextureRect = new IntRect(Constants.BORDER_SIZE + 1, Constants.BORDER_SIZE + 2, 1, Constants.BORDER_SIZE);
             bottomRight = new Sprite(graphic);
-            bottomRight.TextureRect = new IntRect(28 + 2, 28 + 2, 28, 28);
+            bottomRight.TextureRect = new IntRect(Constants.BORDER_SIZE + 2, Constants.BORDER_SIZE + 2, Constants.BORDER_SIZE, Constants.BORDER_SIZE);
             
         }
 
@@ -61,12 +61,12 @@ namespace KinectArtillery.Main.States.Play.Entities.OldUI
         {
             // Content starts 10 pixels in from the frame edge (28 - 18), matching the overlap used
             // in the size calculation.
-            return borderPosX + 28 - 18;
+            return borderPosX + Constants.BORDER_SIZE + Constants.BORDER_INNER_OFFSET;
         }
 
         public static int calcContentPosY(int borderPosY)
         {
-            return borderPosY + 28 - 18;
+            return borderPosY + Constants.BORDER_SIZE + Constants.BORDER_INNER_OFFSET;
         }
 
         public override void Update(float elapsedTime)
@@ -80,10 +80,10 @@ namespace KinectArtillery.Main.States.Play.Entities.OldUI
             int curPosY = posY;
 
             // 56 = 2*28 (2 altern. border pieces)
-            int middleWidth = Width - 2 * 28;
+            int middleWidth = Width - 2 * Constants.BORDER_SIZE;
             // One left and one right strip is drawn per pixel row, so the side loop runs once for
             // each pixel of height between the corners.
-            int middleHeight = Height - 2 * 28;
+            int middleHeight = Height - 2 * Constants.BORDER_SIZE;
 
             // TOPLEFT
             topLeft.Position = new Vector2f(curPosX, curPosY);

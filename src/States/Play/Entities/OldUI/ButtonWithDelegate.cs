@@ -28,7 +28,7 @@ namespace KinectArtillery.Main.States.Play.Entities.OldUI
 
             // The font is loaded for each button through game.LoadFont. The label's position is
             // set again on every DrawAt.
-            textEntity = new TextEntity(game, text, game.LoadFont("LinBiolinum_aS.ttf"), 18, 0, 0, Color.White);
+            textEntity = new TextEntity(game, text, game.LoadFont(Constants.STANDARD_FONT), Constants.STANDARD_FONT_NORMAL, 0, 0, Color.White);
 
             // A null delegate is allowed and just leaves the button without an action until
             // something subscribes.

@@ -20,7 +20,7 @@ namespace KinectArtillery.Main.States.Play.Entities.OldUI
             this.game = game;
             // This label is a fixed English text, so it does not change with the selected
             // language.
-            this.textEntity = new TextEntity(game, "Music", game.LoadFont("LinBiolinum_aS.ttf"), 18, 0, 0, Color.White);
+            this.textEntity = new TextEntity(game, "Music", game.LoadFont(Constants.STANDARD_FONT), Constants.STANDARD_FONT_NORMAL, 0, 0, Color.White);
             this.checkboxRight = false;
         }
 

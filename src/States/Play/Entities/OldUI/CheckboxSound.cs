@@ -20,7 +20,7 @@ namespace KinectArtillery.Main.States.Play.Entities.OldUI
              this.game = game;
              // The label is fetched once here, so a later SwitchLanguage does not change it until
              // the checkbox is rebuilt.
-             this.textEntity = new TextEntity(game, Locale.Get(Locale.MENU_SOUND_CHECKBOX), game.LoadFont("LinBiolinum_aS.ttf"), 18, 0, 0, Color.White);
+             this.textEntity = new TextEntity(game, Locale.Get(Locale.MENU_SOUND_CHECKBOX), game.LoadFont(Constants.STANDARD_FONT), Constants.STANDARD_FONT_NORMAL, 0, 0, Color.White);
              // The box sits to the left of its label.
              this.checkboxRight = false;
         }

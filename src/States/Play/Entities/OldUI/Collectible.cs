@@ -8,16 +8,16 @@ namespace KinectArtillery.Main.States.Play.Entities.OldUI
     /// </summary>
     class Collectible : CollidableEntity
     {
-        private const float radius = 26;
-        private const float speed = 300;
+        private const float radius = Constants.COLLECTIBLE_RADIUS;
+        private const float speed = Constants.COLLECTIBLE_SPEED;
 
         private Sprite sprite;
 
         public Collectible(PlayState playState, Vector2f startPosition) : base(playState, startPosition, radius)
         {
-            Drawable = sprite = new Sprite(playState.Game.LoadTexture("star.png"));
+            Drawable = sprite = new Sprite(playState.Game.LoadTexture(Constants.ASSET_COLLECTIBLE));
             sprite.Origin = new Vector2f(sprite.Texture.Size.X / 2, sprite.Texture.Size.Y / 2);
-            sprite.Scale = new Vector2f(0.5f, 0.5f);
+            sprite.Scale = new Vector2f(Constants.ASSET_COLLECTIBLE_SCALE, Constants.ASSET_COLLECTIBLE_SCALE);
             sprite.Position = startPosition;
 
             SoundManager.Instance.PlaySound(SoundEvent.CollectibleSpawn);

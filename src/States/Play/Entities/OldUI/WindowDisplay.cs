@@ -37,7 +37,7 @@ namespace KinectArtillery.Main.States.Play.Entities.OldUI
         {
             ContentHeight = contentHeight;
             ContentWidth = contentWidth;
-            this.border = new BorderDisplay(game, game.LoadTexture("border_b.png"), posX, posY, contentWidth, contentHeight);
+            this.border = new BorderDisplay(game, game.LoadTexture(Constants.ASSET_BORDER_POPUP_DISPLAY), posX, posY, contentWidth, contentHeight);
             this.pattern = new Sprite(bgPattern);
             Height = border.Height;
             Width = border.Width;
@@ -47,10 +47,10 @@ namespace KinectArtillery.Main.States.Play.Entities.OldUI
 
             // The pattern starts 4 pixels inside the frame on every side, under the border's
             // corner art.
-            patternStartX = posX + 4;
-            patternStartY = posY + 4;
-            patternWidth = border.Width - 2 * 4;
-            patternHeight = border.Height - 2 * 4;
+            patternStartX = posX + Constants.BORDER_OUTER_OFFSET;
+            patternStartY = posY + Constants.BORDER_OUTER_OFFSET;
+            patternWidth = border.Width - 2 * Constants.BORDER_OUTER_OFFSET;
+            patternHeight = border.Height - 2 * Constants.BORDER_OUTER_OFFSET;
         }
 
         public int GetContentPosX()
