@@ -158,10 +158,10 @@ namespace KinectArtillery.Main
 
                 // For 1024x768 this is about 1.333; wider screens such as 1920x1080 (1.778) get
                 // extra width, taller ones extra height.
-                float ratioDefault = (float)Constants.TARGET_WIDTH / (float)Constants.TARGET_HEIGHT;
+                float ratioDefault = (float)Constants.TARGET_WIDTH / Constants.TARGET_HEIGHT;
 
                 // Calculate ratio.
-                float ratio = (float)windowWidth / (float)windowHeight;
+                float ratio = (float)windowWidth / windowHeight;
 
                 // A screen equal to the target in one dimension is neither upscalable nor
                 // downscale only; it then gets just the pixel perfect view.

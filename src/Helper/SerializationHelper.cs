@@ -105,9 +105,7 @@ namespace KinectArtillery.Main.Helper
 
                 // The cast throws if the stored root object is not ISerializable; the caller
                 // handles every failure.
-                ISerializable objectToSerialize = (ISerializable)bFormatter.Deserialize(stream);
-
-                return objectToSerialize;
+                return (ISerializable)bFormatter.Deserialize(stream);
             }
             catch (Exception e)
             {

@@ -23,16 +23,13 @@ namespace KinectArtillery.Main.States.Play
             Game game = playState.Game;
             RenderWindow window = game.Window;
 
-            Texture image1 = null;
-            Texture image2 = null;
-
             uint width = 640;
             uint height = 480;
 
             // Each player's depth image gets that player's colour; the image textures are left
             // null.
-            players[0] = new Player(playState, 0, window, image1, new PlayerDepthImage(kinect, width, height, uint.MaxValue, new[] { Constants.PLAYER_COLORS[0] }, true));
-            players[1] = new Player(playState, 1, window, image2, new PlayerDepthImage(kinect, width, height, uint.MaxValue, new[] { Constants.PLAYER_COLORS[1] }, true));
+            players[0] = new Player(playState, 0, window, null, new PlayerDepthImage(kinect, width, height, uint.MaxValue, new[] { Constants.PLAYER_COLORS[0] }, true));
+            players[1] = new Player(playState, 1, window, null, new PlayerDepthImage(kinect, width, height, uint.MaxValue, new[] { Constants.PLAYER_COLORS[1] }, true));
 
             // Opponent links let a pawn name the winner when its own health runs out.
             players[0].PlayerPawn.OtherPawn = players[1].PlayerPawn;

@@ -44,8 +44,7 @@ namespace KinectArtillery.Main.States.Play.Entities
 
             // One line for each of the 15 bones that Player fills; a line left at the origin would
             // catch shots near the top-left corner.
-            int j = 15;
-         for (int i = 0; i < j; i++)
+            for (int i = 0; i < 15; i++)
             {
                 previousSkeletonLines.Add(new Line());
                 currentSkeletonLines.Add(new Line());

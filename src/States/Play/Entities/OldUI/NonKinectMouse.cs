@@ -82,8 +82,7 @@ namespace KinectArtillery.Main.States.Play.Entities.OldUI
             get
             {
                 // The mouse position, relative to the given window
-                var vec = window.MapPixelToCoords(Mouse.GetPosition(window));
-                return new Vector2f(vec.X, vec.Y);
+                return window.MapPixelToCoords(Mouse.GetPosition(window));
             }
         }
     }
