@@ -115,7 +115,7 @@ namespace KinectArtillery.Main.Kinect
 
         #region Player
 
-        protected virtual void TrackedPlayer(TPlayer player1, Skeleton skeletonData, DepthImageFrame depthFrame)
+        protected virtual void TrackedPlayer(TPlayer player, Skeleton skeletonData, DepthImageFrame depthFrame)
         { }
 
         #endregion Player

@@ -9,7 +9,7 @@ namespace KinectArtillery.Main.Kinect
    /// </summary>
    public class GesturePartAxisMovementDirection : GesturePart
    {
-      readonly JointType JointType;
+      readonly JointType jointType;
       readonly Axis axis;
       readonly float targetOffsetValue;
       readonly float recognitionFrequencyInS;
@@ -20,9 +20,9 @@ namespace KinectArtillery.Main.Kinect
       int count;
       float nextIndexTime;
 
-      public GesturePartAxisMovementDirection(JointType JointType, Axis axis, float targetOffsetValue, float recognitionFrequencyInS)
+      public GesturePartAxisMovementDirection(JointType jointType, Axis axis, float targetOffsetValue, float recognitionFrequencyInS)
       {
-         this.JointType = JointType;
+         this.jointType = jointType;
          this.axis = axis;
          this.targetOffsetValue = targetOffsetValue;
          this.recognitionFrequencyInS = recognitionFrequencyInS;
@@ -51,8 +51,8 @@ namespace KinectArtillery.Main.Kinect
          broken = false;
          // Dividing by depth Z makes the offset smaller the farther the player stands; Z of 0
          // gives an infinite offset.
-         float offset = targetOffsetValue / data.Joints[JointType].Position.Z;
-         var pos = KinectHelper.GetDisplayPosition(kinect, data, JointType, KinectHelper.CameraType.Depth);
+         float offset = targetOffsetValue / data.Joints[jointType].Position.Z;
+         var pos = KinectHelper.GetDisplayPosition(kinect, data, jointType, KinectHelper.CameraType.Depth);
          float currentValue = GetValue(pos);
          // The current slot is overwritten every frame, so the newest value is never compared with
          // itself.
@@ -104,7 +104,7 @@ namespace KinectArtillery.Main.Kinect
 
       public GesturePart ClonePrototype()
       {
-         return new GesturePartAxisMovementDirection(JointType, axis, targetOffsetValue, recognitionFrequencyInS);
+         return new GesturePartAxisMovementDirection(jointType, axis, targetOffsetValue, recognitionFrequencyInS);
       }
    }
 }
