@@ -6,10 +6,10 @@ namespace Tests
     public class CloseTests
     {
         /// <summary>
-        /// Job 12: closing the window unhooks the mouse, stops the sensor and closes the window.
+        /// Closing the window unhooks the mouse, stops the sensor and closes the window.
         /// </summary>
         [Fact]
-        public void Job12_ClosingTheWindowStopsTheSensorAndClosesTheWindow()
+        public void ClosingTheWindowStopsTheSensorAndClosesTheWindow()
         {
             var fixture = GameFixture.Instance;
             fixture.Sensor.Start();

@@ -29,10 +29,10 @@ namespace Tests
         }
 
         /// <summary>
-        /// Job 13: EventGestureFound is raised while all parts hold, and not otherwise.
+        /// EventGestureFound is raised while all parts hold, and not otherwise.
         /// </summary>
         [Fact]
-        public void Job13_GestureDetectorReportsAGestureWhoseAllPartsHold()
+        public void GestureDetectorReportsAGestureWhoseAllPartsHold()
         {
             Func<Skeleton[], int> found = skeletons =>
             {

@@ -12,11 +12,11 @@ namespace Tests
         private readonly GameFixture fixture = GameFixture.Instance;
 
         /// <summary>
-        /// Job 2: without a sensor the controller is not ready and says why in the no-Kinect
+        /// Without a sensor the controller is not ready and says why in the no-Kinect
         /// texts; looking again finds a sensor that has come.
         /// </summary>
         [Fact]
-        public void Job2_NoSensorGivesTheNoKinectTextsAndRetryLooksAgain()
+        public void NoSensorGivesTheNoKinectTextsAndRetryLooksAgain()
         {
             string recording = Environment.GetEnvironmentVariable("KINECT_RECORDING");
             var controller = new KinectController();

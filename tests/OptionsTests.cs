@@ -11,7 +11,7 @@ namespace Tests
         private readonly GameFixture fixture = GameFixture.Instance;
 
         /// <summary>
-        /// Job 10: a click on the pause menu's Sound checkbox saves the option at once, and the
+        /// A click on the pause menu's Sound checkbox saves the option at once, and the
         /// next start loads it; a missing or corrupt options file gives the defaults.
         /// </summary>
         [Fact]

@@ -76,10 +76,10 @@ namespace Tests
         }
 
         /// <summary>
-        /// Job 14: texts in the current language, arguments formatted in, "[KEY]" for unknown keys.
+        /// Texts in the current language, arguments formatted in, "[KEY]" for unknown keys.
         /// </summary>
         [Fact]
-        public void Job14_LocaleGivesTheLanguagesTextsWithArguments()
+        public void LocaleGivesTheLanguagesTextsWithArguments()
         {
             Locale.Initialize(Locale.Language.En);
             try

@@ -14,9 +14,9 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// One test a job of shared/JOBS.md, through Game and PlayState as the program joins them.
+    /// The match, through Game and PlayState as the program joins them.
     /// </summary>
-    public class JobTests
+    public class PlayTests
     {
         private readonly GameFixture fixture = GameFixture.Instance;
 
@@ -52,7 +52,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job1_StartWithSensorStartsTheMatchInAViewFittedToTheScreen()
+        public void StartWithSensorStartsTheMatchInAViewFittedToTheScreen()
         {
             var controller = (KinectController)GameFixture.Get(fixture.Game, "kinectController");
             Assert.True(controller.Ready);
@@ -71,7 +71,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job3_ALostPlayerStopsPlayUntilBothAreBack()
+        public void ALostPlayerStopsPlayUntilBothAreBack()
         {
             var state = fixture.NewMatch();
             fixture.Send(Frames.Body(1, -0.9f));
@@ -86,7 +86,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job4_TwoPlayersGetCornersColoursAndGunsOnTheirForearms()
+        public void TwoPlayersGetCornersColoursAndGunsOnTheirForearms()
         {
             var state = fixture.NewMatch();
             // Person 1 on the right now, aiming its right forearm up to the left.
@@ -122,7 +122,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job5_EnemyShotsHitBonesShieldsStopThemOwnShotsNever()
+        public void EnemyShotsHitBonesShieldsStopThemOwnShotsNever()
         {
             var state = fixture.NewMatch();
             // The right player holds its shield forearm up in front (left upper arm out to the left).
@@ -153,7 +153,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job6_AStarFallsEvery175SecondsAndAShotOnItScores()
+        public void AStarFallsEvery175SecondsAndAShotOnItScores()
         {
             var state = fixture.NewMatch();
             fixture.Frame(1.7f);
@@ -174,7 +174,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job7_TenPointsEndTheMatchWithTheWinnerInItsColour()
+        public void TenPointsEndTheMatchWithTheWinnerInItsColour()
         {
             var state = fixture.NewMatch();
             PlayerPawn left = Players[0].PlayerPawn;
@@ -190,7 +190,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job8_RestartByKeyButtonOrPose()
+        public void RestartByKeyButtonOrPose()
         {
             var state = fixture.NewMatch();
             Key(state, Keyboard.Key.R);
@@ -215,7 +215,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job9_PauseByKeyOrPauseButtonAndContinue()
+        public void PauseByKeyOrPauseButtonAndContinue()
         {
             var state = fixture.NewMatch();
             Assert.True(Plays(SoundEvent.Pause, () => Click(state, 1000, 740)));
