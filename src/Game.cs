@@ -154,7 +154,7 @@ namespace KinectArtillery.Main
                 }
 
                 // Create the window.
-                Window = new RenderWindow(new VideoMode(windowWidth, windowHeight), Locale.Get("TITLE"), style);
+                Window = new RenderWindow(new VideoMode(windowWidth, windowHeight), Locale.Get(Locale.TITLE), style);
 
                 // For 1024x768 this is about 1.333; wider screens such as 1920x1080 (1.778) get
                 // extra width, taller ones extra height.

@@ -160,25 +160,25 @@ namespace KinectArtillery.Main.States.Play {
             // Centres a 340x420 window on the 1024x768 screen: x = 512-170-9 = 333, y = 384-210-9
             // = 165. The extra 9 pixels seem to make up for the window border.
             pauseMenuEntities.Add(new WindowDisplay(Game, (int) Constants.TARGET_WIDTH / 2 - windowWidth / 2 - 8 - 1, (int) Constants.TARGET_HEIGHT / 2 - windowHeight / 2 - 8 - 1, windowWidth, windowHeight, windowImage));
-            text = new Text(Locale.Get("PAUSED"), standardFont, Constants.STANDARD_FONT_BIG);
+            text = new Text(Locale.Get(Locale.PAUSED), standardFont, Constants.STANDARD_FONT_BIG);
             rect = text.GetRect();
             text.Position = new Vector2f((int) (Constants.TARGET_WIDTH / 2 - rect.Width / 2), currentMenuHeight);
             // Each row moves the cursor down by its height plus 3, and a section adds 20 more.
             currentMenuHeight += (int) (rect.Height + 3) + 20;
             pauseMenuEntities.Add(new TextEntity(Game, text));
-            button = new ButtonWithDelegate(Game, buttonNormal, buttonDown, buttonHover, Locale.Get("INGAME_MENU_CONTINUE"), true, Resume);
+            button = new ButtonWithDelegate(Game, buttonNormal, buttonDown, buttonHover, Locale.Get(Locale.INGAME_MENU_CONTINUE), true, Resume);
             // Centred horizontally, e.g. a 200 px wide image gets posX = 512 - 100 = 412.
             button.posX = (int) (Constants.TARGET_WIDTH / 2 - button.imageNormal.Width() / 2);
             button.posY = currentMenuHeight;
             currentMenuHeight += (int) (button.imageNormal.Height() + 3);
             pauseMenuEntities.Add(button);
-            button = new ButtonWithDelegate(Game, buttonOtherType, buttonOtherTypeDown, buttonOtherTypeHover, Locale.Get("INGAME_MENU_RESTART"), true, Restart);
+            button = new ButtonWithDelegate(Game, buttonOtherType, buttonOtherTypeDown, buttonOtherTypeHover, Locale.Get(Locale.INGAME_MENU_RESTART), true, Restart);
             button.posX = (int) (Constants.TARGET_WIDTH / 2 - button.imageNormal.Width() / 2);
             button.posY = currentMenuHeight;
             currentMenuHeight += (int) (button.imageNormal.Height() + 3);
             pauseMenuEntities.Add(button);
 
-            button = new ButtonWithDelegate(this.Game, buttonOtherType, buttonOtherTypeDown, buttonOtherTypeHover, Locale.Get("INGAME_MENU_BACK_TO_MENU"), true, Exit);
+            button = new ButtonWithDelegate(this.Game, buttonOtherType, buttonOtherTypeDown, buttonOtherTypeHover, Locale.Get(Locale.INGAME_MENU_BACK_TO_MENU), true, Exit);
             button.posX = (int) (Constants.TARGET_WIDTH / 2 - button.imageNormal.Width() / 2);
             button.posY = currentMenuHeight;
             currentMenuHeight += (int) (button.imageNormal.Height() + 3) + 20;
@@ -200,7 +200,7 @@ namespace KinectArtillery.Main.States.Play {
             // Construct waitingForPlayer menu
             windowHeight = 70;
             waitingForPlayerMenuEntities.Add(new WindowDisplay(this.Game, (int) Constants.TARGET_WIDTH / 2 - windowWidth / 2 - 8 - 1, (int) Constants.TARGET_HEIGHT / 2 - windowHeight / 2 - 8 - 1, windowWidth, windowHeight, windowImage));
-            text = new Text(Locale.Get("WAITING_FOR_A_PLAYER"), standardFont, Constants.STANDARD_FONT_BIG);
+            text = new Text(Locale.Get(Locale.WAITING_FOR_A_PLAYER), standardFont, Constants.STANDARD_FONT_BIG);
             rect = text.GetRect();
             // Dividing by 1.3 lifts the text slightly above the screen's centre line so it sits
             // inside the 70 px window.
@@ -211,7 +211,7 @@ namespace KinectArtillery.Main.States.Play {
             currentMenuHeight = 220;
             windowHeight = 370;
             gameOverMenuEntities.Add(new WindowDisplay(Game, (int) Constants.TARGET_WIDTH / 2 - windowWidth / 2 - 8 - 1, (int) Constants.TARGET_HEIGHT / 2 - windowHeight / 2 - 8 - 1, windowWidth, windowHeight, windowImage));
-            text = new Text(Locale.Get("GAME_OVER"), standardFont, Constants.STANDARD_FONT_BIG);
+            text = new Text(Locale.Get(Locale.GAME_OVER), standardFont, Constants.STANDARD_FONT_BIG);
             rect = text.GetRect();
             text.Position = new Vector2f((int) (Constants.TARGET_WIDTH / 2 - rect.Width / 2), currentMenuHeight);
             currentMenuHeight += (int) (rect.Height + 3) + 20;
@@ -225,7 +225,7 @@ namespace KinectArtillery.Main.States.Play {
             currentMenuHeight += (int) (rect.Height + 3) + 20;
             gameOverMenuEntities.Add(new TextEntity(Game, gameOverScoreText));
 
-            button = new ButtonWithDelegate(Game, buttonOtherType, buttonOtherTypeDown, buttonOtherTypeHover, Locale.Get("INGAME_MENU_RESTART"), true, Restart);
+            button = new ButtonWithDelegate(Game, buttonOtherType, buttonOtherTypeDown, buttonOtherTypeHover, Locale.Get(Locale.INGAME_MENU_RESTART), true, Restart);
             button.posX = (int) (Constants.TARGET_WIDTH / 2 - button.imageNormal.Width() / 2);
             button.posY = currentMenuHeight;
             currentMenuHeight += (int) (button.imageNormal.Height() + 3);
