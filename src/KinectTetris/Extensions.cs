@@ -1,3 +1,4 @@
+using KinectArtillery.Main.Helper;
 using SFML.Graphics;
 using SFML.Window;
 using System;
@@ -70,11 +71,11 @@ namespace KinectTetris
         {
             while (angle < 0)
             {
-                angle += 2 * (float) Math.PI;
+                angle += MathHelper.FULL_ANGLE_RAD;
             }
-            while (angle > 2 * (float) Math.PI)
+            while (angle > MathHelper.FULL_ANGLE_RAD)
             {
-                angle -= 2 * (float) Math.PI;
+                angle -= MathHelper.FULL_ANGLE_RAD;
             }
             return angle;
         }
